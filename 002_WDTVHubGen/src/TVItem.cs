@@ -10,9 +10,14 @@ using WDTVHubGen;
 
 namespace WDTVHubGen
 {
-    public class TVItem
+    public class TVItem : Base.VideoItem
     {
         #region Properties
+
+        public Base.VideoTypeEnum VideoType
+        {
+            get { return Base.VideoTypeEnum.TV; }
+        }
 
         public string CleanFileName
         {
