@@ -147,7 +147,7 @@ namespace WDTVHubGen.Util
                                             video.FullFileName);
                                 // Measured with word wrap so textArea grows to fit the whole
                                 // description before the next field.
-                                var measureStr = TextRenderer.MeasureText(tDrawString, font, itemBounds.Size, TextFormatFlags.WordBreak);
+                                var measureStr = TextRenderer.MeasureText(tDrawString, font, new Size((int) textArea.Width, itemBounds.Height), TextFormatFlags.WordBreak);
 
                                 textArea.Height = measureStr.Height;
                                 g.DrawString(tDrawString, font, TextBrush, textArea, wrapFormat);

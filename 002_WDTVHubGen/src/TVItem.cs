@@ -206,12 +206,13 @@ namespace WDTVHubGen
         }
 
         /// <summary>
-        /// Takes the show name from Title, not from the file name. A null Title throws inside the
-        /// regex. The result is not trimmed.
+        /// Takes the show name from the clean file name, cut at its episode marker. When nothing
+        /// stands before the marker, the name is that of the folder that holds the file. The
+        /// result is not trimmed.
         /// </summary>
         public string GetShowName()
         {
-            string movieName = _title;
+            string movieName = _cleanFileName;
 
             movieName = RemoveEpisodeAndBeyondInformation(movieName);
 
@@ -219,7 +220,7 @@ namespace WDTVHubGen
             {
                 string[] splitFile = _fullFileName.Split(Path.DirectorySeparatorChar);
 
-                
+                movieName = splitFile[splitFile.Length - 2];
             }
 
             return movieName;
