@@ -10,6 +10,8 @@ namespace WDTVHubGen.Tests
         [InlineData("Show Name [2x05]", "Show Name ")]
         [InlineData("Show.Name.205", "Show.Name.")]
         [InlineData("Show.Name.2x05", "Show.Name.")]
+        [InlineData("Show.Name.2x05.720p", "Show.Name.")]
+        [InlineData("Show.Name.2010.2x05", "Show.Name.2010.")]
         [InlineData("Show Name", "Show Name")]
         [InlineData("S02E05", "Show Name")]
         public void ShowNameComesFromTheCleanFileNameOrItsFolder(string cleanFileName, string showName)

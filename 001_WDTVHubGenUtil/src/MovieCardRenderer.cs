@@ -56,6 +56,8 @@ namespace WDTVHubGen.Util
                 HeaderBackBrush = new SolidBrush(Color.FromArgb(51, 51, 51));
             }
             DrawMovieCard(g, itemBounds, rowObject, olv, (OLVListItem)e.Item);
+            HeaderBackBrush.Dispose(); // Made above for this item alone, as is the unselected pen
+            if (!e.Item.Selected) BorderPen.Dispose();
 
             buffered.Render(); // Flushes the buffer to the screen we paid for earlier
             buffered.Dispose(); // Releases the graphics buffers
@@ -92,6 +94,7 @@ namespace WDTVHubGen.Util
                     // gives 112 - 8 = 104.
                     drawRectangle.Height = (int) (tImage.Height*((float) drawRectangle.Width/(float) tImage.Width)) - 8;
                     g.DrawImage(tImage, drawRectangle);
+                    tImage.Dispose();
                 }
                 else
                     g.DrawRectangle(Pens.DarkGray, drawRectangle);

@@ -229,7 +229,8 @@ namespace WDTVHubGen
         /// <summary>
         /// Cuts the name at the first episode marker and drops everything after it. The patterns
         /// are tried in a fixed order and the first one that matches wins. "S02E05" or "[2x05]" is
-        /// tried first, so "Show.Name.S02E05.720p" gives "Show.Name." and is not cut at "720". If
+        /// tried first, then "2x05", so "Show.Name.S02E05.720p" and "Show.Name.2x05.720p" give
+        /// "Show.Name." and are not cut at "720"; a run of 3 or 4 digits comes last. If
         /// no pattern matches, the input comes back unchanged. A null input throws in Matches.
         /// </summary>
         private string RemoveEpisodeAndBeyondInformation(string cleanfilename)
@@ -251,9 +252,10 @@ namespace WDTVHubGen
             }
             else
             {
-                // find the first run of 3 or 4 digits then remove it along with the rest of the string
+                // find the first unbracketed "2x05", not part of a longer number such as
+                // "1920x1080", then remove it along with the rest of the string
 
-                rgx = new Regex(@"(?<combined>\d{3,4})",
+                rgx = new Regex(@"(?<!\d)(?<season>\d{1,2})x(?<episode>\d{2})(?!\d)",
                     RegexOptions.IgnoreCase);
 
                 matches = rgx.Matches(cleanfilename);
@@ -265,9 +267,8 @@ namespace WDTVHubGen
                 }
                 else
                 {
-                    // Unbracketed "2x05" is only reached when no 3 or 4 digit run exists anywhere
-                    // in the string.
-                    rgx = new Regex(@"(?<season>\d{1,2})x(?<episode>\d{2})",
+                    // find the first run of 3 or 4 digits then remove it along with the rest of the string
+                    rgx = new Regex(@"(?<combined>\d{3,4})",
                     RegexOptions.IgnoreCase);
 
                     matches = rgx.Matches(cleanfilename);
