@@ -44,9 +44,9 @@ namespace WDTVHubGen.Util
             var serializer = new System.Xml.Serialization.XmlSerializer(typeof(List<string>));
             // File.Create truncates any existing file first, so if serializing then fails, the old
             // contents are already gone.
-            using (var Stream = System.IO.File.Create(fileName))
+            using (var stream = System.IO.File.Create(fileName))
             {
-                serializer.Serialize(Stream, list);
+                serializer.Serialize(stream, list);
             }
         }
 
@@ -56,9 +56,9 @@ namespace WDTVHubGen.Util
         public static void SerializeObject(List<int> list, string fileName)
         {
             var serializer = new System.Xml.Serialization.XmlSerializer(typeof (List<int>));
-            using (var Stream = System.IO.File.Create(fileName))
+            using (var stream = System.IO.File.Create(fileName))
             {
-                serializer.Serialize(Stream, list);
+                serializer.Serialize(stream, list);
             }
         }
 
@@ -70,8 +70,8 @@ namespace WDTVHubGen.Util
             var serializer = new System.Xml.Serialization.XmlSerializer(typeof(List<string>));
             // DTDs in the file are skipped and, with no resolver, no external resources are
             // fetched while reading.
-            using (var Stream = System.IO.File.OpenRead(fileName))
-            using (var reader = System.Xml.XmlReader.Create(Stream, new System.Xml.XmlReaderSettings { DtdProcessing = System.Xml.DtdProcessing.Ignore, XmlResolver = null }))
+            using (var stream = System.IO.File.OpenRead(fileName))
+            using (var reader = System.Xml.XmlReader.Create(stream, new System.Xml.XmlReaderSettings { DtdProcessing = System.Xml.DtdProcessing.Ignore, XmlResolver = null }))
             {
                 // The file is read into a separate list first, so if deserializing throws, the
                 // caller's list keeps its old contents.
@@ -88,8 +88,8 @@ namespace WDTVHubGen.Util
         {
             var serializer = new System.Xml.Serialization.XmlSerializer(typeof(List<int>));
 
-            using (var Stream = System.IO.File.OpenRead(fileName))
-            using (var reader = System.Xml.XmlReader.Create(Stream, new System.Xml.XmlReaderSettings { DtdProcessing = System.Xml.DtdProcessing.Ignore, XmlResolver = null }))
+            using (var stream = System.IO.File.OpenRead(fileName))
+            using (var reader = System.Xml.XmlReader.Create(stream, new System.Xml.XmlReaderSettings { DtdProcessing = System.Xml.DtdProcessing.Ignore, XmlResolver = null }))
             {
                 // Same order as the string version: the list is cleared only after the whole file
                 // has parsed.

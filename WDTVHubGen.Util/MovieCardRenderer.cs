@@ -92,7 +92,7 @@ namespace WDTVHubGen.Util
                     Image tImage = Image.FromFile(imgPath);
                     // Keeps the thumbnail's aspect ratio at 75 px wide, minus 8: a 300x450 image
                     // gives 112 - 8 = 104.
-                    drawRectangle.Height = (int) (tImage.Height*((float) drawRectangle.Width/(float) tImage.Width)) - 8;
+                    drawRectangle.Height = (int) (tImage.Height*((float) drawRectangle.Width/tImage.Width)) - 8;
                     g.DrawImage(tImage, drawRectangle);
                     tImage.Dispose();
                 }
@@ -150,11 +150,11 @@ namespace WDTVHubGen.Util
                                             video.FullFileName);
                                 // Measured with word wrap so textArea grows to fit the whole
                                 // description before the next field.
-                                var measureStr = TextRenderer.MeasureText(tDrawString, font, new Size((int) textArea.Width, itemBounds.Height), TextFormatFlags.WordBreak);
+                                var descriptionSize = TextRenderer.MeasureText(tDrawString, font, new Size((int) textArea.Width, itemBounds.Height), TextFormatFlags.WordBreak);
 
-                                textArea.Height = measureStr.Height;
+                                textArea.Height = descriptionSize.Height;
                                 g.DrawString(tDrawString, font, TextBrush, textArea, wrapFormat);
-                                textArea.Y = textArea.Y + measureStr.Height;
+                                textArea.Y = textArea.Y + descriptionSize.Height;
                                 break;
                             case "Season" :
                             case "Episode":

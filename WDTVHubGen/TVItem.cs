@@ -212,18 +212,18 @@ namespace WDTVHubGen
         /// </summary>
         public string GetShowName()
         {
-            string movieName = _cleanFileName;
+            string showName = _cleanFileName;
 
-            movieName = RemoveEpisodeAndBeyondInformation(movieName);
+            showName = RemoveEpisodeAndBeyondInformation(showName);
 
-            if (movieName.Trim() == string.Empty)
+            if (showName.Trim() == string.Empty)
             {
                 string[] splitFile = _fullFileName.Split(Path.DirectorySeparatorChar);
 
-                movieName = splitFile[splitFile.Length - 2];
+                showName = splitFile[splitFile.Length - 2];
             }
 
-            return movieName;
+            return showName;
         }
 
         /// <summary>
